@@ -69,7 +69,9 @@ public static class Host
             for (int j = i + 1; j < colliders.Length; j++)
             {
                 Collider2D a = colliders[i], b = colliders[j];
-                if (!(a.isTrigger || b.isTrigger) || !a.Overlaps(b) || !overlaps.Add((a, b)) || touching.Contains((a, b))) continue;
+                if (!(a.isTrigger || b.isTrigger) || !a.Overlaps(b)) continue;
+                overlaps.Add((a, b));
+                if (touching.Contains((a, b))) continue;
                 foreach (var (self, other) in new[] { (a, b), (b, a) })
                 {
                     foreach (MonoBehaviour script in self.gameObject.parts.OfType<MonoBehaviour>().ToArray()) Send(script, "OnTriggerEnter2D", other);
