@@ -30,11 +30,11 @@ public static class Host
         foreach (MonoBehaviour script in Scripts()) Send(script, "Update");
         foreach (MonoBehaviour script in Scripts()) Send(script, "LateUpdate");
         Touch();
-        foreach (var routine in routines.ToArray())
+        routines.RemoveAll(r => !objects.Contains(r.owner.gameObject));
+        foreach (var routine in routines.Where(r => r.due <= now).ToArray())
         {
-            bool alive = objects.Contains(routine.owner.gameObject);
-            if (!alive || routine.due <= now) routines.Remove(routine);
-            if (alive && routine.due <= now) routine.owner.StartCoroutine(routine.body);
+            routines.Remove(routine);
+            routine.owner.StartCoroutine(routine.body);
         }
         foreach (GameObject gone in destroys.Where(d => d.Value <= now).Select(d => d.Key).ToArray())
         {
