@@ -92,10 +92,10 @@ public static class Example
         Circle("Charger", 6, 0, 2, true).AddComponent<Charger>();
         for (int i = 0; i < 2; i++)
         {
-            Collectable item = Circle("Collectable", 4 * i - 4, -4 * i, 0.75f, true).AddComponent<Collectable>();
+            Collectable item = Circle("Collectable", 0, 0, 0.75f, true).AddComponent<Collectable>();
             item.Place = new GameObject("Place").AddComponent<Place>();
-            item.Place.transform.position = item.transform.position;
-            item.transform.SetParent(item.Place.transform);
+            item.Place.transform.position = new Vector3(4 * i - 4, -4 * i, 0);
+            item.Place.ReturnItem(item);
         }
         new GameObject("Level").AddComponent<Level>().RevealedGraphics = new GameObject("RevealedGraphics");
         new GameObject("EndGameAnimation").AddComponent<Animation>();
