@@ -91,9 +91,7 @@ public class Utils : MonoBehaviour
         if (parent == null) parent = template.transform.parent;
         newGameObject.transform.SetParent(parent);
         newGameObject.transform.localScale = template.transform.localScale;
-        // The template's world position is used as the copy's local position, so it only matches
-        // when the parent sits at the origin.
-        newGameObject.transform.localPosition = template.transform.position;
+        newGameObject.transform.position = template.transform.position;
         newGameObject.SetActive(true);
 
         return newGameObject;

@@ -230,11 +230,13 @@ public class JobTests
         Transform root = new GameObject("Root").transform;
         GameObject folder = new GameObject("A"), template = new GameObject("B");
         folder.transform.SetParent(root);
+        folder.transform.position = Vector3.one;
         template.transform.SetParent(folder.transform);
         Assert.Same(template.transform, Utils.GetByPath(new[] { "A", "missing", "B" }, root));
         template.SetActive(false);
         GameObject copy = Utils.duplicate(template);
         Assert.Same(copy, GameObject.Find("B"));
         Assert.Same(folder.transform, copy.transform.parent);
+        Assert.Equal(template.transform.position, copy.transform.position);
     }
 }
