@@ -17,15 +17,15 @@ public class Utils : MonoBehaviour
     public static float Clamp(float angle, float min = -180, float max = 180)
     {
         // Wraps by whole periods, e.g. 270 becomes -90 with the defaults.
-        float pi_peri = max - min;
+        float period = max - min;
 
         while (angle < min)
         {
-            angle += pi_peri;
+            angle += period;
         }
         while (angle > max)
         {
-            angle -= pi_peri;
+            angle -= period;
         }
         return angle;
     }
