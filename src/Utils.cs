@@ -86,7 +86,7 @@ public class Utils : MonoBehaviour
 
     public static GameObject duplicate(GameObject template, Transform parent = null)
     {
-        GameObject newGameObject = Object.Instantiate(template.gameObject);
+        GameObject newGameObject = Object.Instantiate(template);
         newGameObject.name = template.name;
         if (parent == null) parent = template.transform.parent;
         newGameObject.transform.SetParent(parent);

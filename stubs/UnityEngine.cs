@@ -122,7 +122,6 @@ public class GameObject : Object
         transform = AddComponent<Transform>();
     }
 
-    public GameObject gameObject => this;
     internal bool live => active && (transform.parent == null || transform.parent.gameObject.live);
 
     public void SetActive(bool value) => active = value;
